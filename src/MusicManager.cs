@@ -112,6 +112,7 @@ public class MusicManager : MonoBehaviour
             return;
         }
         //pega o valor de crossFade na tela e usa ele para setar o volume no render do audioSource
+        crossFade = screenSplitter.screenSplitRatio;
         leftTrack.volume = crossFade;  
         rightTrack.volume = 1 - crossFade;
 
@@ -128,6 +129,6 @@ public class MusicManager : MonoBehaviour
     }
 
     public void ChangeVolume(float volume){
-        
+        AudioListener.volume = volume;
     }
 }
