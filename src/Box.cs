@@ -7,6 +7,7 @@ using UnityEngine;
 public class Box : MonoBehaviour
 {
     private Sprite sprite;
+    private SpriteRenderer spriteRenderer;
     private BoxCollider2D boxCollider2D;
     private Bounds? staticBounds = null;
 
@@ -20,9 +21,8 @@ public class Box : MonoBehaviour
             if(boxCollider2D != null){
                 return boxCollider2D.bounds;
             } else if(sprite != null){
-                // Sprite bounds are in the sprite's local space and ignore the transform's
-                // position and scale.
-                return sprite.bounds;
+                // The renderer's bounds are the sprite's, placed in world space by the transform.
+                return spriteRenderer.bounds;
             }
 
             // Reading any edge throws when no source was found, so Init must run first.
@@ -53,6 +53,7 @@ public class Box : MonoBehaviour
 
         if (spriteRender != null){
             sprite = spriteRender.sprite;
+            spriteRenderer = spriteRender;
 
         }
         

@@ -39,6 +39,8 @@ public class LeftPlayerController : MonoBehaviour
         // Needs at least three clips: 0 plays at death, 1 on each hit, and 2 once at start.
         soundEffects3.clip = soundEffectArray[2];
         soundEffects3.Play();
+        // Limits before the first move, so the craft keeps its start position.
+        cameraUpdate();
 
         
     }
@@ -48,7 +50,7 @@ public class LeftPlayerController : MonoBehaviour
     {
 
         // Movement clamps against limits from the previous frame, because cameraUpdate runs after
-        // it; on the first frame all limits are zero.
+        // it; on the first frame they are those that Start computed.
         Turn();
         VerticalMovement();        
         cameraUpdate();

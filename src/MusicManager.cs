@@ -118,14 +118,13 @@ public class MusicManager : MonoBehaviour
 
         //não tem necessidade para o percussionAndBassTrack
 
-        float leftPan = 1 - crossFade;                  //primeiro calcula o pan
-        // With crossFade 0.25 the left pan is 0.75, so the left track pans to the right side.
+        float leftPan = crossFade - 1;                  //primeiro calcula o pan
+        leftPan = Mathf.Clamp(leftPan, -1.0f, 0.0f);
         leftTrack.panStereo = leftPan;                 //depois grava o pan calculado  
-        Mathf.Clamp(leftPan, -1.0f, 0.0f);
 
         float rightPan = crossFade;
+        rightPan = Mathf.Clamp(rightPan, 0.0f, 1.0f);
         rightTrack.panStereo = rightPan;
-        Mathf.Clamp(rightPan, 0.0f, 1.0f);
     }
 
     public void ChangeVolume(float volume){

@@ -33,6 +33,8 @@ public class RightPlayerController : MonoBehaviour
         levelManager = FindObjectOfType<LevelManager>();
         soundEffects1 = gameObject.AddComponent<AudioSource>();
         soundEffects2 = gameObject.AddComponent<AudioSource>();
+        // Limits before the first move, so the craft keeps its start position.
+        cameraUpdate();
         
     }
 

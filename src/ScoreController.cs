@@ -26,7 +26,7 @@ public class ScoreController : MonoBehaviour
 
     void Awake()
     {
-        // Not removed when this object is destroyed, so the handler can outlive it.
+        // Kept past this object's destruction so its own scene's unload still saves, then removed.
         SceneManager.sceneUnloaded += OnSceneUnloading;
     }
 
@@ -101,5 +101,10 @@ public class ScoreController : MonoBehaviour
     {
 
         SaveHighScore();
+
+        if (this == null)
+        {
+            SceneManager.sceneUnloaded -= OnSceneUnloading;
+        }
     }
 }

@@ -49,9 +49,10 @@ public class ScreenSplitter : MonoBehaviour
         } else if (Input.GetKey("h")) {
             screenSplitRatio += (splitSpeed * Time.deltaTime);
         }
+        screenSplitRatio = Mathf.Clamp(screenSplitRatio, 0f, 1f);
         
-        // The ratio itself is not clamped, so at or past 0 or 1 the rects freeze and it must
-        // travel back before they change.
+        // At 0 or 1 the rects keep their last state, and change again as soon as the ratio moves
+        // back.
         if(screenSplitRatio > 0 && screenSplitRatio < 1)    //condição para que o ratio não passe do limite de 0% e 100% do viewport 
         {
             //configurando os dois rects de cada câmera vazia, ela indica o viewport <-x,y  tamanhoX,Y->

@@ -77,6 +77,11 @@ public class Spawner : MonoBehaviour
             AddPatternToQueue();
         }
 
+        // No index of the pattern names a spawn point, so there is nothing to spawn.
+        if(queue.Count == 0){
+            return;
+        }
+
         //tira da fila o próximo padrão, para manter o loop do array
         Vector3 pos = queue.Dequeue();
 

@@ -124,7 +124,7 @@ public class GameTests
         var tracks = Sources(Object.FindObjectOfType<MusicManager>());
         Assert.Equal(0.4f, split, 2);
         Assert.Equal((split, 1 - split), (tracks[0].volume, tracks[1].volume));
-        Assert.Equal((1 - split, split), (tracks[0].panStereo, tracks[1].panStereo));
+        Assert.Equal((split - 1, split), (tracks[0].panStereo, tracks[1].panStereo));
     }
 
     // 3. Volume
@@ -172,10 +172,12 @@ public class GameTests
     public void LeftCraftMovesPerFrameInsideItsViewAndShowsItsHealth()
     {
         LeftPlayerController craft = Craft(false);
+        // It keeps its start height; the split's edge at x 0, less the padding, holds it at -1.
+        Assert.Equal((-1f, -3f), (craft.transform.position.x, craft.transform.position.y));
         craft.health = 42;
         Run(0.25f, ("HorizontalLeft", -1), ("VerticalLeft", 1));
         Assert.Equal(-2.5f, craft.transform.position.x, 3);
-        Assert.Equal(1.5f, craft.transform.position.y, 3);
+        Assert.Equal(-1.5f, craft.transform.position.y, 3);
         // The left view is x -8 to 0 and y -5 to 5 at the starting split, less the paddings.
         Run(1, ("HorizontalLeft", -1), ("VerticalLeft", -1));
         Assert.Equal(-7f, craft.transform.position.x, 3);
@@ -188,12 +190,13 @@ public class GameTests
     public void RightCraftMovesVerticallyPerSecondInsideItsView()
     {
         RightPlayerController craft = Craft(true);
+        Assert.Equal((101f, -3f), (craft.transform.position.x, craft.transform.position.y));
         craft.health = 42;
-        Run(0.25f, ("HorizontalRight", 1), ("VerticalRight", -1));
+        Run(0.25f, ("HorizontalRight", 1), ("VerticalRight", 1));
         Assert.Equal(102.5f, craft.transform.position.x, 3);
         Assert.Equal(-1.5f, craft.transform.position.y, 3);
-        Run(0.5f, ("VerticalRight", 1));
-        Assert.Equal(1.5f, craft.transform.position.y, 3);
+        Run(1f / 6, ("VerticalRight", -1));
+        Assert.Equal(-2.5f, craft.transform.position.y, 3);
         Run(1, ("HorizontalRight", 1), ("VerticalRight", 1));
         Assert.Equal((107f, 3f), (craft.transform.position.x, craft.transform.position.y));
         Assert.Equal("42", craft.healthText.text);
@@ -305,21 +308,19 @@ public class GameTests
     }
 
     [Fact]
-    public void AtOrPastEitherEndTheRectsStayPut()
+    public void AtEitherEndTheSplitStopsAndTurnsBackAtOnce()
     {
         Engine.Load("Level1");
         var splitter = Object.FindObjectOfType<ScreenSplitter>();
         splitter.splitSpeed = 1;
         Run(0.6f, ("f", 0));
-        var frozen = splitter.leftCamera.rect;
-        Assert.True(splitter.screenSplitRatio < 0 && frozen.width < 0.02f);
+        Assert.True(splitter.screenSplitRatio == 0 && splitter.leftCamera.rect.width < 0.02f);
         Run(0.05f, ("h", 0));
-        Assert.Equal(frozen, splitter.leftCamera.rect);
+        Assert.Equal(0.05f, splitter.leftCamera.rect.width, 3);
         Run(1.1f, ("h", 0));
-        frozen = splitter.leftCamera.rect;
-        Assert.True(splitter.screenSplitRatio > 1 && frozen.width > 0.98f);
+        Assert.True(splitter.screenSplitRatio == 1 && splitter.leftCamera.rect.width > 0.98f);
         Run(0.05f, ("f", 0));
-        Assert.Equal(frozen, splitter.leftCamera.rect);
+        Assert.Equal(0.95f, splitter.leftCamera.rect.width, 3);
     }
 
     // 10. Obstacles
@@ -403,9 +404,12 @@ public class GameTests
         box.gameObject.AddComponent<SpriteRenderer>().sprite = new Sprite { bounds = new Bounds(new Vector3(0, 0), new Vector3(4, 4)) };
         box.Init();
         Assert.Equal(2f, box.top);
+        // The sprite's bounds follow the object, as the looper's move needs.
+        box.transform.position = new Vector3(0, -1);
+        Assert.Equal(1f, box.top);
         box.gameObject.AddComponent<BoxCollider2D>();
         box.Init();
-        Assert.Equal(0.5f, box.top);
+        Assert.Equal(-0.5f, box.top);
         box.SetStaticBounds(new Bounds(new Vector3(0, 0), new Vector3(6, 6)));
         Assert.Equal(3f, box.top);
     }

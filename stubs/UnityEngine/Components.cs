@@ -46,6 +46,9 @@ namespace UnityEngine
     public class SpriteRenderer : Component
     {
         public Sprite sprite;
+
+        // World space: the sprite's bounds moved by the transform.
+        public Bounds bounds => new Bounds(transform.position + sprite.bounds.center, sprite.bounds.size);
     }
 
     public class Sprite : Object
