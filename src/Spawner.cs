@@ -52,7 +52,7 @@ public class Spawner : MonoBehaviour
         // A missing camera leaves the offset at zero, so spawn points are world coordinates.
         spawnPointOffset = cam ?
             cam.transform.position
-            : new Vector3(0, 0, 0);
+            : Vector3.zero;
     }
 
     void FixedUpdate()
@@ -86,21 +86,21 @@ public class Spawner : MonoBehaviour
         Vector3 pos = queue.Dequeue();
 
         //Instanciando com os valores de position zerados todos os templates salvos no array
-        GameObject gameObject = Instantiate(GetRandomTemplate(), itemContainer.transform);
+        GameObject instance = Instantiate(GetRandomTemplate(), itemContainer.transform);
         // The z from the queue is replaced by 50 before adding the camera offset.
-        gameObject.transform.position = new Vector3(pos.x, pos.y, 50) + spawnPointOffset;
-        itemContainer.Add(gameObject);
+        instance.transform.position = new Vector3(pos.x, pos.y, 50) + spawnPointOffset;
+        itemContainer.Add(instance);
 
     }
 
     //Trás um valor aleatorio de cada ordem diferente e coloca na fila para serem instanciados na ordem setada
     void AddPatternToQueue(){
         // Picks a whole pattern at random; each list holds indices into spawnPoints.
-        int index = Random.Range(0, this.patterns.Count);
-        List<int> patterns = this.patterns[index];
+        int index = Random.Range(0, patterns.Count);
+        List<int> pattern = patterns[index];
         float zPos = 5f;
 
-        foreach(int point in patterns){
+        foreach(int point in pattern){
 
             // An index past the end of spawnPoints is skipped, so short lists make shorter
             // patterns.
