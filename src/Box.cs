@@ -15,7 +15,7 @@ public class Box : MonoBehaviour
         get{
             // Fixed bounds override any collider or sprite once SetStaticBounds has been called.
             if(staticBounds is Bounds){
-                return staticBounds ?? default;
+                return staticBounds.Value;
             }
 
             if(boxCollider2D != null){

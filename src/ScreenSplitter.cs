@@ -21,8 +21,7 @@ public class ScreenSplitter : MonoBehaviour
         // Assumes orthographic cameras; the width follows each camera's current aspect.
         var camHeight = camera.orthographicSize * 2f;
         var camWidth = camHeight * camera.aspect;
-        var camBounds = new Bounds(camera.transform.position, new Vector3(camWidth, camHeight));
-        return camBounds;
+        return new Bounds(camera.transform.position, new Vector3(camWidth, camHeight));
     }
 
     // Start is called before the first frame update
