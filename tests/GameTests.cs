@@ -1,4 +1,4 @@
-// One short test a job of ../shared/JOBS.md, then the rules those jobs rest on. Each test builds its
+// One short test for each thing the game does, then the rules those rest on. Each test builds its
 // scenes with the example's scene-building code and runs frames on the engine stand-in.
 using System;
 using System.Linq;
@@ -213,10 +213,10 @@ public class GameTests
         craft.health = 3;
         Place(Object.FindObjectOfType<Spawner>().templates[0], craft);
         Steps(1);
-        Assert.Equal(2f, (float)craft.health);
+        Assert.Equal(2f, craft.health);
         Assert.Equal(("Hit", true), (Sources(craft)[1].clip.name, Sources(craft)[1].isPlaying));
         Steps(2);
-        Assert.Equal(0f, (float)craft.health);
+        Assert.Equal(0f, craft.health);
         Steps(50);
         Assert.Equal("Level1", Scene);
         Steps(2);
@@ -249,7 +249,7 @@ public class GameTests
         Place(Object.FindObjectOfType<HinderSpawn>().Hinder1, craft);
         Steps(1);
         Assert.Equal("GameOver", Scene);
-        Assert.Equal(100f, (float)craft.health);
+        Assert.Equal(100f, craft.health);
     }
 
     // 8. Score and high score
