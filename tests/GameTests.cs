@@ -79,7 +79,7 @@ public class GameTests
     static GameObject Place(GameObject prefab, dynamic craft) =>
         Object.Instantiate(prefab, (Vector3)craft.transform.position, Quaternion.identity);
 
-    // 1. Music across scenes
+    // Music across scenes
 
     [Fact]
     public void SplashPlaysTheMenuTrackAndTheMainMenuLoadsAfter30Seconds()
@@ -111,7 +111,7 @@ public class GameTests
         Assert.False(tracks[1].isPlaying || tracks[2].isPlaying);
     }
 
-    // 2. Stereo crossfade
+    // Stereo crossfade
 
     [Fact]
     public void InLevel2TheTracksFollowTheSplit()
@@ -127,7 +127,7 @@ public class GameTests
         Assert.Equal((split - 1, split), (tracks[0].panStereo, tracks[1].panStereo));
     }
 
-    // 3. Volume
+    // Volume
 
     [Fact]
     public void ChangeVolumeSetsTheListenerVolume()
@@ -137,7 +137,7 @@ public class GameTests
         Assert.Equal(0.3f, AudioListener.volume);
     }
 
-    // 4. Scene flow
+    // Scene flow
 
     [Fact]
     public void LevelManagerLoadsNowAndLaterAndQuits()
@@ -166,7 +166,7 @@ public class GameTests
         Assert.Equal("Level1", Scene);
     }
 
-    // 5. and 6. The crafts
+    // The crafts
 
     [Fact]
     public void LeftCraftMovesPerFrameInsideItsViewAndShowsItsHealth()
@@ -202,7 +202,7 @@ public class GameTests
         Assert.Equal("42", craft.healthText.text);
     }
 
-    // 7. Damage and game over
+    // Damage and game over
 
     [Theory]
     [InlineData(false)]
@@ -252,7 +252,7 @@ public class GameTests
         Assert.Equal(100f, craft.health);
     }
 
-    // 8. Score and high score
+    // Score and high score
 
     [Fact]
     public void ScoreRisesEachStepAndTheBestIsShownInTheNextRun()
@@ -289,7 +289,7 @@ public class GameTests
         Assert.Equal(1000, PlayerPrefs.GetInt("highscore"));
     }
 
-    // 9. Split screen
+    // Split screen
 
     [Fact]
     public void HoldingFOrHMovesTheSplitAndEachCameraKeepsItsOuterEdge()
@@ -323,7 +323,7 @@ public class GameTests
         Assert.Equal(0.95f, splitter.leftCamera.rect.width, 3);
     }
 
-    // 10. Obstacles
+    // Obstacles
 
     [Fact]
     public void EachSpawnerFollowsItsPatternFromItsCameraAndItsContainerMovesAndDropsThem()
@@ -346,7 +346,7 @@ public class GameTests
         Assert.All(obstacles.SelectMany(o => o), g => Assert.False(g));
     }
 
-    // 11. Hinders
+    // Hinders
 
     [Fact]
     public void AHinderAppearsEveryTwoSecondsAndIsGoneAfterOne()
@@ -364,7 +364,7 @@ public class GameTests
         Assert.Single(hinders());
     }
 
-    // 12. Scrolling background
+    // Scrolling background
 
     [Fact]
     public void BackgroundScrollsDownAndJumpsBackKeepingTheOvershoot()
@@ -379,7 +379,7 @@ public class GameTests
         Assert.Equal(4f, background.transform.position.y, 3);
     }
 
-    // 13. Background loop
+    // Background loop
 
     [Fact]
     public void LooperMovesItsBackgroundEachStepAndReplacesItOnceBelow()
